@@ -1,0 +1,502 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+public class SELNONO_iCloudSaved : UnityEngine.MonoBehaviour
+{
+
+	public static SELNONO_iCloudSaved Instance;
+
+	private string _MoneyKeyName = "countCoins";
+
+	private string _Local_CountSavedCoins = "local_savedCoins";
+
+	private int lenght_Islands = 5;
+
+	private int lenght_BuyBt = 6;
+
+	private int lenght_Axes = 11;
+
+	private int lenght_Hammers = 11;
+
+	private int lenght_Picks = 10;
+
+	private int lenght_Saws = 10;
+
+	private int lenght_Bits = 11;
+
+	private void Awake()
+	{
+		if (!SELNONO_iCloudSaved.Instance)
+		{
+			SELNONO_iCloudSaved.Instance = this;
+			UnityEngine.Object.DontDestroyOnLoad(this);
+		}
+		else
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+
+	private void Start()
+	{
+	}
+
+	private void Initialization_CoinsPlayerPrf()
+	{
+		if (!UnityEngine.PlayerPrefs.HasKey(this._Local_CountSavedCoins))
+		{
+			UnityEngine.PlayerPrefs.SetFloat(this._Local_CountSavedCoins, 0f);
+		}
+	}
+
+	/// <summary>
+	/// Merges local settings and the keychain. Unlock flags only move from 0 to 1, so a flag set on
+	/// either side ends up set on both. Coins end at the larger of the two balances.
+	/// </summary>
+	public void Inspection_SavedDataInCloud()
+	{
+		for (int i = 0; i < this.lenght_Islands; i++)
+		{
+			string key = "protective_skill_NewLevels_" + i;
+			int localFlag = UnityEngine.PlayerPrefs.GetInt(key);
+			int cloudFlag = this.ICloud_Read(key);
+			if (localFlag == 0)
+			{
+				if (cloudFlag == 1)
+				{
+					UnityEngine.PlayerPrefs.SetInt(key, 1);
+				}
+			}
+			else if (cloudFlag == 0)
+			{
+				this.ICloud_Write(key, 1);
+			}
+		}
+		for (int i = 0; i < this.lenght_BuyBt; i++)
+		{
+			string key = "Level" + i;
+			int localFlag = UnityEngine.PlayerPrefs.GetInt(key);
+			int cloudFlag = this.ICloud_Read(key);
+			if (localFlag == 0)
+			{
+				if (cloudFlag == 1)
+				{
+					UnityEngine.PlayerPrefs.SetInt(key, 1);
+				}
+			}
+			else if (cloudFlag == 0)
+			{
+				this.ICloud_Write(key, 1);
+			}
+		}
+		for (int i = 0; i < this.lenght_Axes; i++)
+		{
+			string key = "protective_skill_Level_1_" + i;
+			int localFlag = UnityEngine.PlayerPrefs.GetInt(key);
+			int cloudFlag = this.ICloud_Read(key);
+			if (localFlag == 0)
+			{
+				if (cloudFlag == 1)
+				{
+					UnityEngine.PlayerPrefs.SetInt(key, 1);
+				}
+			}
+			else if (cloudFlag == 0)
+			{
+				this.ICloud_Write(key, 1);
+			}
+		}
+		for (int i = 0; i < this.lenght_Hammers; i++)
+		{
+			string key = "protective_skill_Level_2_" + i;
+			int localFlag = UnityEngine.PlayerPrefs.GetInt(key);
+			int cloudFlag = this.ICloud_Read(key);
+			if (localFlag == 0)
+			{
+				if (cloudFlag == 1)
+				{
+					UnityEngine.PlayerPrefs.SetInt(key, 1);
+				}
+			}
+			else if (cloudFlag == 0)
+			{
+				this.ICloud_Write(key, 1);
+			}
+		}
+		for (int i = 0; i < this.lenght_Picks; i++)
+		{
+			string key = "protective_skill_Level_3_" + i;
+			int localFlag = UnityEngine.PlayerPrefs.GetInt(key);
+			int cloudFlag = this.ICloud_Read(key);
+			if (localFlag == 0)
+			{
+				if (cloudFlag == 1)
+				{
+					UnityEngine.PlayerPrefs.SetInt(key, 1);
+				}
+			}
+			else if (cloudFlag == 0)
+			{
+				this.ICloud_Write(key, 1);
+			}
+		}
+		for (int i = 0; i < this.lenght_Saws; i++)
+		{
+			string key = "protective_skill_Level_4_" + i;
+			int localFlag = UnityEngine.PlayerPrefs.GetInt(key);
+			int cloudFlag = this.ICloud_Read(key);
+			if (localFlag == 0)
+			{
+				if (cloudFlag == 1)
+				{
+					UnityEngine.PlayerPrefs.SetInt(key, 1);
+				}
+			}
+			else if (cloudFlag == 0)
+			{
+				this.ICloud_Write(key, 1);
+			}
+		}
+		for (int i = 0; i < this.lenght_Bits; i++)
+		{
+			string key = "protective_skill_Level_5_" + i;
+			int localFlag = UnityEngine.PlayerPrefs.GetInt(key);
+			int cloudFlag = this.ICloud_Read(key);
+			if (localFlag == 0)
+			{
+				if (cloudFlag == 1)
+				{
+					UnityEngine.PlayerPrefs.SetInt(key, 1);
+				}
+			}
+			else if (cloudFlag == 0)
+			{
+				this.ICloud_Write(key, 1);
+			}
+		}
+		// ICloud_Read gives 0 for a missing, empty or unparsable entry, so a stored balance of 0
+		// counts as absent. In that case a positive local balance seeds the keychain.
+		if (this.ICloud_Read(this._MoneyKeyName) == 0)
+		{
+			UnityEngine.Debug.Log("--------- 1  getValue ------> 0 ");
+			int localCoins = (int)UnityEngine.PlayerPrefs.GetFloat(this._Local_CountSavedCoins);
+			if (localCoins > 0)
+			{
+				this.ICloud_Write(this._MoneyKeyName, localCoins);
+			}
+		}
+		else
+		{
+			int cloudCoins = this.ICloud_Read(this._MoneyKeyName);
+			int localCoins = (int)UnityEngine.PlayerPrefs.GetFloat(this._Local_CountSavedCoins);
+			// The local balance is raised to the keychain value first, then pushed back if still
+			// larger, so both end at the maximum. Example: keychain 40, local 25 gives local 40.
+			this.GetValueFromCloud_CoinsPlayerPref((float)cloudCoins);
+			if (localCoins > cloudCoins)
+			{
+				this.ICloud_Write(this._MoneyKeyName, localCoins);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Only raises the local balance, never lowers it. The gain is credited to "Star". Example:
+	/// local 25, val 40 adds 15 stars. Fractions are dropped by the int cast.
+	/// </summary>
+	private void GetValueFromCloud_CoinsPlayerPref(float val)
+	{
+		float localCoins = UnityEngine.PlayerPrefs.GetFloat(this._Local_CountSavedCoins);
+		if (localCoins < val)
+		{
+			float difference = val - localCoins;
+			UnityEngine.PlayerPrefs.SetFloat(this._Local_CountSavedCoins, val);
+			Unity_PurchaiseIAP.Instance.Bouth_ADS();
+			UnityEngine.SceneManagement.Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+			if (activeScene.name == "MainMenu")
+			{
+				if (BuyIslandsController.Instance)
+				{
+					UnityEngine.Debug.Log("--- data gets 1----");
+					BuyIslandsController.Instance.AddStarsButton((int)difference);
+				}
+				else
+				{
+					UnityEngine.Debug.Log("--- data gets 111 ----");
+					int stars = UnityEngine.PlayerPrefs.GetInt("Star");
+					stars += (int)difference;
+					UnityEngine.PlayerPrefs.SetInt("Star", stars);
+					// Invoke finds the method by its name string, so renaming
+					// UpdateStarValuesAfterGetCloud silently stops the refresh three seconds
+					// later.
+					base.Invoke("UpdateStarValuesAfterGetCloud", 3f);
+				}
+			}
+			else
+			{
+				UnityEngine.Debug.Log("--- data gets 2----");
+				int stars = UnityEngine.PlayerPrefs.GetInt("Star");
+				stars += (int)difference;
+				UnityEngine.PlayerPrefs.SetInt("Star", stars);
+			}
+			My_GoogleAnalytics.Instance.Return_CoinsOnCloud();
+		}
+	}
+
+	private void UpdateStarValuesAfterGetCloud()
+	{
+		// The scene may have changed during the three-second delay, so both the controller and the
+		// scene name are checked again.
+		if (MainMenuController.Instance)
+		{
+			UnityEngine.SceneManagement.Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+			if (activeScene.name == "MainMenu")
+			{
+				MainMenuController.Instance.UpdateStarValues();
+			}
+		}
+	}
+
+	public void Buy_CoinsPlayerPref(float buy_val = 1f)
+	{
+		// The local total is saved before reading the keychain, so the comparison sees the new
+		// balance. The keychain is only ever raised here.
+		float total = buy_val + UnityEngine.PlayerPrefs.GetFloat(this._Local_CountSavedCoins);
+		UnityEngine.PlayerPrefs.SetFloat(this._Local_CountSavedCoins, total);
+		int cloudCoins = this.ICloud_Read(this._MoneyKeyName);
+		int localCoins = (int)UnityEngine.PlayerPrefs.GetFloat(this._Local_CountSavedCoins);
+		if (cloudCoins < localCoins)
+		{
+			this.ICloud_Write(this._MoneyKeyName, localCoins);
+		}
+
+		UnityEngine.SceneManagement.Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+		if (activeScene.name == "MainMenu")
+		{
+			if (BuyIslandsController.Instance)
+			{
+				BuyIslandsController.Instance.AddStarsButton((int)buy_val);
+			}
+			else
+			{
+				int stars = UnityEngine.PlayerPrefs.GetInt("Star");
+				stars += (int)buy_val;
+				UnityEngine.PlayerPrefs.SetInt("Star", stars);
+			}
+		}
+		else
+		{
+			int stars = UnityEngine.PlayerPrefs.GetInt("Star");
+			stars += (int)buy_val;
+			UnityEngine.PlayerPrefs.SetInt("Star", stars);
+		}
+	}
+
+	/// <summary>
+	/// Returns 0 when the entry is missing, empty, not an integer, or the keychain throws. Callers
+	/// cannot tell a stored 0 from no entry.
+	/// </summary>
+	private int ICloud_Read(string keyNameR)
+	{
+		int result = 0;
+		try
+		{
+			string value = FSG.iOSKeychain.Keychain.GetValue(keyNameR);
+			if (value != string.Empty)
+			{
+				result = int.Parse(FSG.iOSKeychain.Keychain.GetValue(keyNameR));
+			}
+		}
+		catch (Exception ex)
+		{
+			UnityEngine.Debug.Log("----------------> Произошла ошибка получения данных от ICloud <---------------" + ex);
+		}
+		return result;
+	}
+
+	public void ICloud_Write(string keyNameW, int value = 0)
+	{
+		try
+		{
+			// Stored as a decimal string, which ICloud_Read parses back with int.Parse.
+			string stored = string.Empty + value;
+			FSG.iOSKeychain.Keychain.SetValue(keyNameW, stored);
+		}
+		catch (Exception ex)
+		{
+			UnityEngine.Debug.Log("----------------> Произошла ошибка записи данных в ICloud <---------------" + ex);
+		}
+	}
+}
+
+public class CheckValue : UnityEngine.MonoBehaviour
+{
+
+	public static bool _is_pressButton1
+	{
+		get
+		{
+			return CheckValue.pressButton1;
+		}
+	}
+
+	public static bool _is_pressButton2
+	{
+		get
+		{
+			return CheckValue.pressButton2;
+		}
+	}
+
+	private void Awake()
+	{
+		// With no stored date, timeLeft is zero, so the first run downloads at once.
+		if (!UnityEngine.PlayerPrefs.HasKey("DateCheckValue"))
+		{
+			this.timeLeft = TimeSpan.Zero;
+		}
+		else
+		{
+			// The date is kept as the string form of DateTime.ToBinary, which FromBinary turns
+			// back into a date.
+			this.temp = Convert.ToInt64(UnityEngine.PlayerPrefs.GetString("DateCheckValue"));
+			this.timeLeft = DateTime.FromBinary(this.temp) - DateTime.Now;
+		}
+		if (!CheckValue.instance)
+		{
+			CheckValue.instance = this;
+			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+			base.StartCoroutine(this.ConnectToDataBase(false));
+		}
+		else
+		{
+			// Duplicates are removed before they can start a second download loop.
+			UnityEngine.Object.DestroyImmediate(base.gameObject);
+		}
+	}
+
+	private IEnumerator ReadJson()
+	{
+		string url = "file://" + UnityEngine.Application.persistentDataPath + "/CheckValue.json";
+		UnityEngine.WWW www = new UnityEngine.WWW(url);
+		yield return www;
+		if (www.error == null)
+		{
+			try
+			{
+				byte[] bytes = www.bytes;
+				this.Processjson(Encoding.Default.GetString(bytes));
+			}
+			catch
+			{
+			}
+		}
+		yield break;
+	}
+
+	public IEnumerator ConnectToDataBase(bool permit = false)
+	{
+		// Passing permit = true downloads even when the daily timer has not run out.
+		if (this.timeLeft <= TimeSpan.Zero || permit)
+		{
+			string url = this.UrlJson;
+			UnityEngine.WWW www = new UnityEngine.WWW(url);
+			yield return www;
+			if (www.error == null)
+			{
+				string path = UnityEngine.Application.persistentDataPath + "/CheckValue.json";
+				if (!Directory.Exists(Path.GetDirectoryName(path)))
+				{
+					Directory.CreateDirectory(Path.GetDirectoryName(path));
+				}
+				try
+				{
+					File.WriteAllBytes(path, www.bytes);
+					UnityEngine.Debug.Log("Saved Data to: " + path.Replace("/", "\\"));
+				}
+				catch (Exception ex)
+				{
+					UnityEngine.Debug.LogWarning("Failed To Save Data to: " + path.Replace("/", "\\"));
+					UnityEngine.Debug.LogWarning("Error: " + ex.Message);
+				}
+				// The new data is parsed by reading back the saved file, so both branches go
+				// through the same cache.
+				base.StartCoroutine(this.ReadJson());
+			}
+			else
+			{
+				UnityEngine.Debug.Log("ERROR: " + www.error);
+				// After a failed download, it waits 10 seconds and retries with no limit. The
+				// cached file is not read on this path, so the flags keep their current values
+				// until a download succeeds.
+				yield return new UnityEngine.WaitForSeconds(10f);
+				base.StartCoroutine(this.ConnectToDataBase(false));
+				yield break;
+			}
+			// The next download time is set one day ahead, and only after a successful download.
+			this.targetTime = DateTime.Now;
+			this.targetTime = this.targetTime.AddDays(1.0);
+			UnityEngine.PlayerPrefs.SetString("DateCheckValue", this.targetTime.ToBinary().ToString());
+		}
+		else
+		{
+			base.StartCoroutine(this.ReadJson());
+		}
+		yield break;
+	}
+
+	public void Processjson(string json)
+	{
+		UnityEngine.Debug.Log(json);
+		UnityEngine.JsonUtility.FromJsonOverwrite(json, this.myPlayerStatsList);
+		// If the list has several entries, the last one decides every flag. An empty list leaves
+		// the flags unchanged.
+		foreach (CheckValue.fields entry in this.myPlayerStatsList.fields)
+		{
+			CheckValue.pressButton1 = entry.SendLogPressButton1;
+			CheckValue.pressButton2 = entry.SendLogPressButton2;
+			CheckValue.pressButton3 = entry.SendLogPressButton3;
+			CheckValue.pressButton4 = entry.SendLogPressButton4;
+		}
+	}
+
+	public static CheckValue instance;
+
+	public string UrlJson;
+
+	public CheckValue.RootObject myPlayerStatsList = new CheckValue.RootObject();
+
+	private static bool pressButton1;
+
+	private static bool pressButton2;
+
+	private static bool pressButton3;
+
+	private static bool pressButton4;
+
+	private DateTime targetTime;
+
+	private TimeSpan timeLeft;
+
+	private long temp;
+
+	[Serializable]
+	public class fields
+	{
+		public bool SendLogPressButton1;
+
+		public bool SendLogPressButton2;
+
+		public bool SendLogPressButton3;
+
+		public bool SendLogPressButton4;
+	}
+
+	[Serializable]
+	public class RootObject
+	{
+		public List<CheckValue.fields> fields;
+	}
+}
