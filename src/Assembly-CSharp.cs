@@ -42,6 +42,11 @@ public class SELNONO_iCloudSaved : UnityEngine.MonoBehaviour
 
 	private void Start()
 	{
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
+		{
+			this.Initialization_CoinsPlayerPrf();
+			this.Inspection_SavedDataInCloud();
+		}
 	}
 
 	private void Initialization_CoinsPlayerPrf()

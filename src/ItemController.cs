@@ -22,6 +22,7 @@ public class ItemController : MonoBehaviour
         // Any trigger on layer 12 removes the item, whatever its tag.
         if (other.gameObject.layer == 12)
         {
+            GameManager.Instance.KickItem(this.gameObject);
             Destroy(this.gameObject);
         }
     }
