@@ -27,26 +27,27 @@ public static class Commands
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return "";
-        string output = "";
+        Func<string> input;
         switch (words[0])
         {
             case "click" when words.Length >= 3:
-                output = Click(words[1], words[2], string.Join(" ", words.Skip(3)));
+                input = () => Click(words[1], words[2], string.Join(" ", words.Skip(3)));
                 break;
             case "drag" when words.Length == 4:
-                output = Drag(words[1], new Vector2(Number(words[2]), Number(words[3])));
+                input = () => Drag(words[1], new Vector2(Number(words[2]), Number(words[3])));
                 break;
             case "touch" when words.Length == 3:
-                output = Contact(words[1], words[2], (a, b) => a.SendMessage("OnTriggerEnter", b.GetComponent<Collider>()));
+                input = () => Contact(words[1], words[2], (a, b) => a.SendMessage("OnTriggerEnter", b.GetComponent<Collider>()));
                 break;
             case "leave" when words.Length == 3:
-                output = Contact(words[1], words[2], (a, b) => a.SendMessage("OnTriggerExit", b.GetComponent<Collider>()));
+                input = () => Contact(words[1], words[2], (a, b) => a.SendMessage("OnTriggerExit", b.GetComponent<Collider>()));
                 break;
             case "collide" when words.Length == 3:
-                output = Contact(words[1], words[2], (a, b) => a.SendMessage("OnCollisionEnter", new Collision(b)));
+                input = () => Contact(words[1], words[2], (a, b) => a.SendMessage("OnCollisionEnter", new Collision(b)));
                 break;
             case "wait" when words.Length == 2:
                 Engine.Run(Number(words[1]));
+                input = () => "";
                 break;
             case "screen":
                 return Screen();
@@ -56,7 +57,8 @@ public static class Commands
             default:
                 return "unknown command: " + line;
         }
-        Engine.Step();
+        string output = "";
+        Engine.Step(() => output = input());
         return output;
     }
 
@@ -80,7 +82,8 @@ public static class Commands
             var m = receiver.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == count);
             if (m == null) continue;
             object[] args = count == 0 ? new object[0] : new[] { Argument(m.GetParameters()[0].ParameterType, argument) };
-            m.Invoke(receiver, args);
+            try { m.Invoke(receiver, args); }
+            catch (TargetInvocationException e) { return e.InnerException.ToString(); }
             return "";
         }
         return "no handler " + method + " on " + objectName;

@@ -194,7 +194,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var o in objects) o.destroyed = true;
+            foreach (var o in objects)
+            {
+                o.destroyed = true;
+                o.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear();
             destroys.Clear();
             invokes.Clear();
@@ -216,7 +220,11 @@ namespace UnityEngine
                 Step();
         }
 
-        public static void Step()
+        /// <summary>
+        /// One frame: pending Starts, the input (as the event system's update would), FixedUpdate,
+        /// Update, due Invokes and coroutines, then destroys and a pending scene load.
+        /// </summary>
+        public static void Step(Action input = null)
         {
             Time.frameCount++;
             Time.deltaTime = FrameTime * Time.timeScale;
@@ -228,6 +236,7 @@ namespace UnityEngine
                     b.started = true;
                     Send(b, "Start");
                 }
+            input?.Invoke();
             for (; fixedTime + FrameTime <= Time.time; fixedTime += FrameTime)
                 foreach (var b in live.Where(Alive)) Send(b, "FixedUpdate");
             foreach (var b in live.Where(Alive)) Send(b, "Update");
@@ -272,18 +281,18 @@ namespace UnityEngine
             if (c && c.gameObject.activeSelf) Send(c, "OnEnable");
         }
 
-        internal static bool Send(Component c, string method, params object[] args)
+        static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> messages = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
+
+        // A message is found by name at any access level, on the script's class or a base class.
+        internal static void Send(Component c, string method, params object[] args)
         {
-            for (var type = c.GetType(); type != null; type = type.BaseType)
-            {
-                var m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-                if (m == null) continue;
-                try { m.Invoke(c, args); }
-                catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
-                return true;
-            }
-            return false;
+            var key = Tuple.Create(c.GetType(), method, args.Length);
+            if (!messages.TryGetValue(key, out MethodInfo m))
+                for (var type = c.GetType(); type != null && m == null; type = type.BaseType)
+                    messages[key] = m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+            try { m?.Invoke(c, args); }
+            catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
