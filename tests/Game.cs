@@ -64,6 +64,7 @@ public abstract class Game : IDisposable
     {
         Console.SetOut(output);
         Console.SetError(error);
+        if (Directory.Exists(Root)) Directory.Delete(Root, true);
         Assert.Equal("", Errors.ToString());
     }
 }
