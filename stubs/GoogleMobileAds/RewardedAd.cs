@@ -15,8 +15,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type;
-        public double Amount;
     }
 
     public class RewardedAd
@@ -37,7 +35,7 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             Debug.Log("Rewarded video shown");
-            OnUserEarnedReward?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnUserEarnedReward?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
