@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -6,6 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static System.FormattableString;
 
 /// <summary>
 /// The engine's input: one command a line, taps, drags and contacts, then one frame.
@@ -124,6 +126,23 @@ public static class Commands
         return "scene: " + SceneManager.GetActiveScene().name
             + "\npanels: " + string.Join(", ", shown.Where(o => (o.name.Contains("Panel") || o.name.Contains("Store")) && !o.name.EndsWith("Controller")).Select(o => o.name))
             + "\nbuttons: " + string.Join(", ", shown.Where(o => o.name.Contains("Button")).Select(o => o.name))
-            + string.Concat(shown.Select(o => o.GetComponent<Text>()).Where(t => t != null).Select(t => "\n" + t.name + ": " + t.text));
+            + string.Concat(shown.Select(o => o.GetComponent<Text>()).Where(t => t != null).Select(t => "\n" + t.name + ": " + t.text))
+            + Level(shown);
+    }
+
+    // The level's state as the renderer would show it: hearts, speed, slow motion, items and, on
+    // Level_4, the stumps, long logs and rings.
+    static string Level(List<GameObject> shown)
+    {
+        var game = shown.Select(o => o.GetComponent<GameManager>()).FirstOrDefault(g => g != null);
+        if (game == null) return "";
+        var slider = shown.Select(o => o.GetComponent<Slider>()).FirstOrDefault(s => s != null);
+        string text = Invariant($"\nhearts: {game.hearts.Count(h => h.activeInHierarchy)}\nconveyor speed: {game.conveyorSpeed:0.00}")
+            + (slider == null ? "" : Invariant($"\nslow motion: {slider.value} of {slider.maxValue}"))
+            + "\nitems: " + string.Join(", ", shown.Where(o => o.GetComponent<ItemController>() != null).GroupBy(o => o.name).Select(g => g.Key + " x" + g.Count()));
+        if (game.sceneName != "Level_4") return text;
+        return text + string.Concat(shown.Select(o => o.GetComponent<StumpMove>()).Where(s => s != null).Select(s => Invariant($"\n{s.name} velocity: {s.sutmpRB.velocity.z}")))
+            + "\nlong logs: " + shown.Count(o => o.tag == "LongLog")
+            + string.Concat(shown.Select(o => o.GetComponent<StartRing>()).Where(r => r != null).Select(r => Invariant($"\n{r.name} {(r.isScale ? "height" : "depth")}: {(r.isScale ? r.transform.localScale.y : r.transform.position.z)}")));
     }
 }

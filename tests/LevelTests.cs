@@ -83,6 +83,7 @@ public class LevelTests : Game
         Assert.Equal(speed / 2, GameManager.Instance.conveyorSpeed, 3);
         Assert.True(Shown("SlowMoSlider"));
         Assert.True(Obj("SlowMoSlider").GetComponent<UnityEngine.UI.Slider>().value < 300f);
+        Assert.Matches("\nhearts: 3\nconveyor speed: 0\\.\\d\\d\nslow motion: \\d+(\\.5)? of 300\nitems: Rock\\(Clone\\) x\\d+", Do("screen"));
         Do("wait 12");
         Assert.False(Shown("SlowMoSlider"));
         Do("wait 3");
@@ -136,6 +137,7 @@ public class LevelTests : Game
         Assert.InRange(Obj("RingDeep").transform.position.z, -2.3f, -1.9f);
         Do("leave LogSpawner Stump");
         Assert.Equal(-7.22f, Obj("LongLog(Clone)").transform.position.z);
+        Assert.Matches("\nStump velocity: 0.95\nlong logs: 1\nRingHigh height: \\d+.*\nRingDeep depth: -2\\.", Do("screen"));
         Do("click UI PauseButton");
         Assert.Equal(0f, Obj("Stump").GetComponent<Rigidbody>().velocity.z);
         Do("click UI PauseButton", "collide Ground Splinter");
