@@ -137,7 +137,7 @@ public class LevelTests : Game
         Assert.InRange(Obj("RingDeep").transform.position.z, -2.3f, -1.9f);
         Do("leave LogSpawner Stump");
         Assert.Equal(-7.22f, Obj("LongLog(Clone)").transform.position.z);
-        Assert.Matches("\nStump velocity: 0.95\nlong logs: 1\nRingHigh height: \\d+.*\nRingDeep depth: -2\\.", Do("screen"));
+        Assert.Contains(System.FormattableString.Invariant($"\nStump velocity: 0.95\nlong logs: 1\nRingHigh height: {Obj("RingHigh").transform.localScale.y}\nRingDeep depth: {Obj("RingDeep").transform.position.z}"), Do("screen"));
         Do("click UI PauseButton");
         Assert.Equal(0f, Obj("Stump").GetComponent<Rigidbody>().velocity.z);
         Do("click UI PauseButton", "collide Ground Splinter");
