@@ -124,18 +124,21 @@ public class SpawnController : MonoBehaviour
                     break;
             }
 
-            // The && binds tighter than ||, so any clock already in the scene turns this pick into
-            // item 1, whatever was chosen.
-            if (TimeController.Instance.isSlowMo && tempRand == 0 || GameObject.FindGameObjectWithTag("Clock") != null)
+            // A clock pick during slow motion or while a clock is in the scene becomes item 1.
+            if (tempRand == 0 && (TimeController.Instance.isSlowMo || GameObject.FindGameObjectWithTag("Clock") != null))
             {
                 tempRand = 1;
             }
-            // Same precedence: any heart present in the scene forces item 1.
-            if (GameManager.Instance.isAddHeart && tempRand == 3 || GameObject.FindGameObjectWithTag("Heart") != null)
+            // Likewise a heart pick after a heart was added or while a heart is in the scene.
+            if (tempRand == 3 && (GameManager.Instance.isAddHeart || GameObject.FindGameObjectWithTag("Heart") != null))
             {
                 tempRand = 1;
             }
             if (currentSceneName == "Level_4" && GameObject.FindGameObjectWithTag("DynamiteRing") != null)
+            {
+                tempRand = 1;
+            }
+            if (tempRand == 4 && GameObject.FindGameObjectWithTag("Dynamite") != null)
             {
                 tempRand = 1;
             }
@@ -149,12 +152,6 @@ public class SpawnController : MonoBehaviour
                     SoundController.Instance.PlayAudio(SoundController.Instance.dynamiteSound);
                 }
                     
-            }
-            // This check runs after Instantiate, so it only changes tempRand for the sound and
-            // placement steps below; the dynamite prefab has already been created.
-            if (tempRand == 4 && GameObject.FindGameObjectWithTag("Dynamite") != null)
-            {
-                tempRand = 1;
             }
             // The sound needs the tool animator running (speed above zero) and is muted on levels
             // 4, 6 and 7.

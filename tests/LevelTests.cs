@@ -19,13 +19,14 @@ public class LevelTests : Game
             for (; seen.Count < count; seen.AddRange(Items().Except(seen))) Engine.Step();
             return string.Concat(seen.Select(i => i.tag[0]));
         };
-        // R: the level's rock, D: dynamite; a clock or a heart in the scene turns every pick into a rock.
-        Assert.Matches("^RRRR[RD]S[RD]{13}S[RD]{8}CR{11}$", until(40));
-        Do("click UI ToolKickButton true", "touch Force Clock", "click UI ToolKickButton false");
-        Assert.Matches("^.{40}[RD]{14}HRRR$", until(58));
-        Do("click UI ToolKickButton true", "touch Force Heart", "click UI ToolKickButton false");
-        // Past 60 the counter wraps, so the 63rd item is the 6th's star again.
+        // R: the level's rock, D: dynamite.
+        Assert.Matches("^RRRR[RD]S[RD]{13}S[RD]{8}C[RD]{11}$", until(40));
+        // The clock left in the scene turns only clock picks into rocks, so the 55th item is the heart.
+        Assert.Matches("^.{40}[RD]{14}H[RD]{3}$", until(58));
+        // Past 60 the counter wraps, so the 63rd item is the 6th's star again, heart or no heart.
         Assert.Matches("^.{58}[RD]{4}S$", until(63));
+        // Nothing removes a dynamite here, so a second one is never spawned.
+        Assert.DoesNotMatch("D.*D", until(63));
     }
 
     [Fact]
