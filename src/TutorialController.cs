@@ -63,13 +63,14 @@ public class TutorialController : MonoBehaviour
                     Invoke("MoveConveyor", 0.3f);
                     CurrentMode(true);
                     kickButton.SetActive(true);
-                    // Finishing any level's tutorial marks Level_1 to Level_6 as done together.
+                    // Finishing any level's tutorial marks Level_1 to Level_7 as done together.
                     PlayerPrefs.SetInt("TutorialLevel_1", 1);
                     PlayerPrefs.SetInt("TutorialLevel_2", 1);
                     PlayerPrefs.SetInt("TutorialLevel_3", 1);
                     PlayerPrefs.SetInt("TutorialLevel_4", 1);
                     PlayerPrefs.SetInt("TutorialLevel_5", 1);
                     PlayerPrefs.SetInt("TutorialLevel_6", 1);
+                    PlayerPrefs.SetInt("TutorialLevel_7", 1);
                     break;
             }
         }

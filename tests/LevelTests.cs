@@ -44,7 +44,7 @@ public class LevelTests : Game
         Do("click UI ToolKickButton false", "wait 0.5");
         Assert.Equal(0, PlayerPrefs.GetInt("TutorialLevel_2"));
         Do("click UI ToolKickButton true", "wait 1");
-        Assert.All(Enumerable.Range(1, 6), level => Assert.Equal(1, PlayerPrefs.GetInt("TutorialLevel_" + level)));
+        Assert.All(Enumerable.Range(1, 7), level => Assert.Equal(1, PlayerPrefs.GetInt("TutorialLevel_" + level)));
         Assert.True(Shown("SpawnController") && Shown("KickButton") && Shown("PauseButton"));
         Start();
         Do("click UI PlayButton", "wait 0.1");
