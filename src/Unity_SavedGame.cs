@@ -36,6 +36,7 @@ public class Unity_SavedGame : MonoBehaviour
     bool is_buy = false;
 
     private float _sum_forWrite = 0;
+    private float _playedTime_Saved = 0;
 
     private SavedGameRequestStatus _status;
     private ISavedGameMetadata _game;
@@ -248,7 +249,7 @@ public class Unity_SavedGame : MonoBehaviour
 
             SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
 
-            builder = builder.WithUpdatedPlayedTime(System.TimeSpan.MinValue);
+            builder = builder.WithUpdatedPlayedTime(_game.TotalTimePlayed + System.TimeSpan.FromSeconds(Time.time - _playedTime_Saved));
 
 
             builder = builder.WithUpdatedDescription("Saved Game at " + System.DateTime.Now);
@@ -286,6 +287,8 @@ public class Unity_SavedGame : MonoBehaviour
             // The pending buffer is zeroed only after a successful commit, so a failed write is
             // retried after the next successful read.
             Set_BuffCoinsPlayerPref(0);
+            _game = game;
+            _playedTime_Saved = Time.time;
 
         }
         else

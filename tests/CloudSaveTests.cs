@@ -32,6 +32,16 @@ public class CloudSaveTests : Game
         Start();
         Assert.Equal(30f, BitConverter.ToSingle(File.ReadAllBytes(Slot), 2));
         Assert.Equal(0f, PlayerPrefs.GetFloat("bufLocal_savedCoins"));
+        // Each write adds the time played since the last one to the slot's played time.
+        Do("wait 2");
+        Unity_SavedGame.Instance.Buy_CoinsPlayerPref(10);
+        Start();
+        Do("wait 1");
+        Unity_SavedGame.Instance.Buy_CoinsPlayerPref(10);
+        var played = TimeSpan.Zero;
+        GooglePlayGames.PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution("Autosaved", GooglePlayGames.BasicApi.DataSource.ReadCacheOrNetwork,
+            GooglePlayGames.BasicApi.SavedGame.ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => played = game.TotalTimePlayed);
+        Assert.InRange(played.TotalSeconds, 3, 3.5);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games (GooglePlayGames, .BasicApi, .BasicApi.SavedGame): sign-in, saved
 // games and the leaderboard screen. Saved games are files in the cloud folder (GAME_CLOUD_PATH), one
-// per filename; Google's screens are plain log lines. Sign-in succeeds unless a test makes it fail.
+// per filename with its played time beside it; Google's screens are plain log lines. Sign-in
+// succeeds unless a test makes it fail.
 using System;
 using System.IO;
 using GooglePlayGames.BasicApi;
@@ -50,6 +51,7 @@ namespace GooglePlayGames
         {
             public string Filename { get; set; }
             public string Description { get; set; }
+            public TimeSpan TotalTimePlayed { get; set; }
             public string FilePath { get { return Path.Combine(Application.cloudPath, "savedgames", Filename); } }
         }
 
@@ -64,7 +66,12 @@ namespace GooglePlayGames
             if (!PlayGamesPlatform.Instance.authenticated)
                 callback(SavedGameRequestStatus.AuthenticationError, null);
             else
-                callback(SavedGameRequestStatus.Success, new SavedGameFile { Filename = filename });
+            {
+                var file = new SavedGameFile { Filename = filename };
+                if (File.Exists(file.FilePath + ".playedtime"))
+                    file.TotalTimePlayed = TimeSpan.FromTicks(long.Parse(File.ReadAllText(file.FilePath + ".playedtime")));
+                callback(SavedGameRequestStatus.Success, file);
+            }
         }
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> callback)
@@ -80,14 +87,14 @@ namespace GooglePlayGames
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(file.FilePath));
                 File.WriteAllBytes(file.FilePath, updatedBinaryData);
+                File.WriteAllText(file.FilePath + ".playedtime", updateForMetadata.PlayedTime.Ticks.ToString());
             }
             catch (IOException)
             {
                 callback(SavedGameRequestStatus.InternalError, metadata);
                 return;
             }
-            file.Description = updateForMetadata.Description;
-            callback(SavedGameRequestStatus.Success, file);
+            callback(SavedGameRequestStatus.Success, new SavedGameFile { Filename = file.Filename, Description = updateForMetadata.Description, TotalTimePlayed = updateForMetadata.PlayedTime });
         }
 
         public void Delete(ISavedGameMetadata metadata) { File.Delete(((SavedGameFile)metadata).FilePath); }
@@ -120,18 +127,21 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         string Filename { get; }
         string Description { get; }
+        TimeSpan TotalTimePlayed { get; }
     }
 
     public class SavedGameMetadataUpdate
     {
         public string Description { get; private set; }
+        public TimeSpan PlayedTime { get; private set; }
 
         public class Builder
         {
             string description;
-            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { return this; }
+            TimeSpan playedTime;
+            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { this.playedTime = playedTime; return this; }
             public Builder WithUpdatedDescription(string description) { this.description = description; return this; }
-            public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate { Description = description }; }
+            public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate { Description = description, PlayedTime = playedTime }; }
         }
     }
 
