@@ -58,7 +58,7 @@ public class TimeController : MonoBehaviour
             if (currentSceneName == "Level_4")
             {
                 StumpMove.stumpSpeed = Mathf.Lerp(StumpMove.stumpSpeed, 0.95f, 0.05f);
-                if (StumpMove.stumpSpeed == 1f)
+                if (Mathf.Approximately(StumpMove.stumpSpeed, 0.95f))
                     isLerp = false;
             }
             else

@@ -30,6 +30,7 @@ namespace UnityEngine
     {
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Clamp(t, 0f, 1f); }
+        public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8); }
     }
 
     public static class Random
