@@ -150,6 +150,7 @@ public class Unity_PurchaseButtonController : MonoBehaviour
 
 	public void Button_MoreGames()
 	{
+		int Star_Archer2_Exist=PlayerPrefs.GetInt ("starForArcher2");
 		// The flag is saved before the refresh so the star buttons hide in MainMenu at once.
 		PlayerPrefs.SetInt("starForArcher2",1);
 		State_ButtonGetStarForArcher2 ();
@@ -157,9 +158,9 @@ public class Unity_PurchaseButtonController : MonoBehaviour
 		{
 			BuyIslandsController.Instance.AddStarsButton (75);
 		} 
-		else 
+		else if (Star_Archer2_Exist == 0)
 		{
-			// Nothing checks the flag before granting, so each call adds 75; 120 stars become 195.
+			// Only the first press adds 75; 120 stars become 195.
 			int StarCount=PlayerPrefs.GetInt ("Star");
 			StarCount +=  75;
 			
