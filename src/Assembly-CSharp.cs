@@ -394,8 +394,9 @@ public class CheckValue : UnityEngine.MonoBehaviour
 				byte[] bytes = www.bytes;
 				this.Processjson(Encoding.Default.GetString(bytes));
 			}
-			catch
+			catch (Exception ex)
 			{
+				UnityEngine.Debug.LogWarning("Error: " + ex.Message);
 			}
 		}
 		yield break;
