@@ -34,8 +34,7 @@ public class CheckValue : UnityEngine.MonoBehaviour
 		{
 			// The date is kept as the string form of DateTime.ToBinary, which FromBinary turns
 			// back into a date.
-			this.temp = Convert.ToInt64(UnityEngine.PlayerPrefs.GetString("DateCheckValue"));
-			this.timeLeft = DateTime.FromBinary(this.temp) - DateTime.Now;
+			this.timeLeft = DateTime.FromBinary(Convert.ToInt64(UnityEngine.PlayerPrefs.GetString("DateCheckValue"))) - DateTime.Now;
 		}
 		if (!CheckValue.instance)
 		{
@@ -59,8 +58,7 @@ public class CheckValue : UnityEngine.MonoBehaviour
 		{
 			try
 			{
-				byte[] bytes = www.bytes;
-				this.Processjson(Encoding.Default.GetString(bytes));
+				this.Processjson(Encoding.Default.GetString(www.bytes));
 			}
 			catch (Exception ex)
 			{
@@ -110,8 +108,7 @@ public class CheckValue : UnityEngine.MonoBehaviour
 				yield break;
 			}
 			// The next download time is set one day ahead, and only after a successful download.
-			this.targetTime = DateTime.Now;
-			this.targetTime = this.targetTime.AddDays(1.0);
+			this.targetTime = DateTime.Now.AddDays(1.0);
 			UnityEngine.PlayerPrefs.SetString("DateCheckValue", this.targetTime.ToBinary().ToString());
 		}
 		else
@@ -153,8 +150,6 @@ public class CheckValue : UnityEngine.MonoBehaviour
 	private DateTime targetTime;
 
 	private TimeSpan timeLeft;
-
-	private long temp;
 
 	[Serializable]
 	public class fields

@@ -195,7 +195,7 @@ public class SELNONO_iCloudSaved : UnityEngine.MonoBehaviour
 			int localCoins = (int)UnityEngine.PlayerPrefs.GetFloat(this._Local_CountSavedCoins);
 			// The local balance is raised to the keychain value first, then pushed back if still
 			// larger, so both end at the maximum. Example: keychain 40, local 25 gives local 40.
-			this.GetValueFromCloud_CoinsPlayerPref((float)cloudCoins);
+			this.GetValueFromCloud_CoinsPlayerPref(cloudCoins);
 			if (localCoins > cloudCoins)
 			{
 				this.ICloud_Write(this._MoneyKeyName, localCoins);
@@ -215,8 +215,7 @@ public class SELNONO_iCloudSaved : UnityEngine.MonoBehaviour
 			float difference = val - localCoins;
 			UnityEngine.PlayerPrefs.SetFloat(this._Local_CountSavedCoins, val);
 			Unity_PurchaiseIAP.Instance.Bouth_ADS();
-			UnityEngine.SceneManagement.Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-			if (activeScene.name == "MainMenu")
+			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainMenu")
 			{
 				if (BuyIslandsController.Instance)
 				{
@@ -252,8 +251,7 @@ public class SELNONO_iCloudSaved : UnityEngine.MonoBehaviour
 		// scene name are checked again.
 		if (MainMenuController.Instance)
 		{
-			UnityEngine.SceneManagement.Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-			if (activeScene.name == "MainMenu")
+			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainMenu")
 			{
 				MainMenuController.Instance.UpdateStarValues();
 			}
@@ -273,8 +271,7 @@ public class SELNONO_iCloudSaved : UnityEngine.MonoBehaviour
 			this.ICloud_Write(this._MoneyKeyName, localCoins);
 		}
 
-		UnityEngine.SceneManagement.Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-		if (activeScene.name == "MainMenu")
+		if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainMenu")
 		{
 			if (BuyIslandsController.Instance)
 			{
@@ -322,8 +319,7 @@ public class SELNONO_iCloudSaved : UnityEngine.MonoBehaviour
 		try
 		{
 			// Stored as a decimal string, which ICloud_Read parses back with int.Parse.
-			string stored = string.Empty + value;
-			FSG.iOSKeychain.Keychain.SetValue(keyNameW, stored);
+			FSG.iOSKeychain.Keychain.SetValue(keyNameW, string.Empty + value);
 		}
 		catch (Exception ex)
 		{
