@@ -258,9 +258,7 @@ public class Unity_SavedGame : MonoBehaviour
 
             //Return data ("SaveGame.DATA") - metod Send_DATA
 
-            byte[] dateTo_Commit = Send_DATA(count_coins);
-
-            ((GooglePlayGames.PlayGamesPlatform)Social.Active).SavedGame.CommitUpdate(_game, updatedMetadata, dateTo_Commit, SavedGameWritten);
+            ((GooglePlayGames.PlayGamesPlatform)Social.Active).SavedGame.CommitUpdate(_game, updatedMetadata, Send_DATA(count_coins), SavedGameWritten);
 
             #endregion
 
@@ -341,9 +339,6 @@ public class Unity_SavedGame : MonoBehaviour
 
     byte[] Send_DATA(float count_coins = 77)
     {
-        float pInfo = count_coins;
-
-
         //-----------  LENGTH Forming 
 
         List<byte> finalByte = new List<byte>(length_save);
@@ -355,12 +350,10 @@ public class Unity_SavedGame : MonoBehaviour
         finalByte.Add((byte)'A');
 
         //adding date
-        finalByte.AddRange(System.BitConverter.GetBytes(pInfo));
+        finalByte.AddRange(System.BitConverter.GetBytes(count_coins));
 
         //converting to Array
-        byte[] finalByteArray = finalByte.ToArray();
-
-        return finalByteArray;
+        return finalByte.ToArray();
 
 
     }
