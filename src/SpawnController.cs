@@ -34,9 +34,7 @@ public class SpawnController : MonoBehaviour
 
     private void Awake()
     {
-        UnityEngine.SceneManagement.Scene currentScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-
-        currentSceneName = currentScene.name;
+        currentSceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
     }
 
     private void Start()

@@ -19,19 +19,18 @@ public class TimeController : MonoBehaviour
     [HideInInspector] public bool isSlowMo;
     public bool isLerp;
     private string currentSceneName;
-    private bool tempFlag;
-    private float tempSpeed;
+    private bool isSpeedHalved;
+    private float slowMoSpeed;
 
     void Awake()
     {
         Instance = this;
-        Scene currentScene = SceneManager.GetActiveScene();
-        currentSceneName = currentScene.name;
+        currentSceneName = SceneManager.GetActiveScene().name;
     }
 
     void Start()
     {
-        tempFlag = false;
+        isSpeedHalved = false;
         startSlowMoValue = slowMoValue;
         isSlowMo = false;
         Time.timeScale = 1.0f;
@@ -77,12 +76,12 @@ public class TimeController : MonoBehaviour
         slowMoSlider.gameObject.SetActive(true);
         // Halving is done once per activation; without this flag the speed would halve again every
         // frame.
-        if (!tempFlag)
+        if (!isSpeedHalved)
         {
-            tempFlag = true;
-            tempSpeed = GameManager.Instance.conveyorSpeed / 2f;
+            isSpeedHalved = true;
+            slowMoSpeed = GameManager.Instance.conveyorSpeed / 2f;
         }
-        GameManager.Instance.conveyorSpeed = tempSpeed;
+        GameManager.Instance.conveyorSpeed = slowMoSpeed;
         SpawnController.spawnOffset = 1.2f;
         StumpMove.stumpSpeed = 0.6f;
         slowMoValue -= 0.5f;
@@ -102,7 +101,7 @@ public class TimeController : MonoBehaviour
 
     public void ResetSpeed()
     {
-        tempFlag = false;
+        isSpeedHalved = false;
         isSlowMo = false;
         isLerp = true;
         slowMoValue = startSlowMoValue;
