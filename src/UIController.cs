@@ -115,9 +115,9 @@ public class UIController : MonoBehaviour
         Application.OpenURL("https://moregames.example/");
     }
 
-    public void RestartTestButton(string s)
+    public void RestartTestButton(string sceneName)
     {
-        SceneManager.LoadScene(s);
+        SceneManager.LoadScene(sceneName);
     }
 
     public void Get20starsButton()

@@ -94,7 +94,7 @@ public class Unity_PurchaseButtonController : MonoBehaviour
 	}
 
 	
-	void Button_BuyCoins(string str_version)
+	void Button_BuyCoins(string productName)
 	{
 		
 		bool is_Buy = false;
@@ -113,7 +113,7 @@ public class Unity_PurchaseButtonController : MonoBehaviour
 		{
 			
 			// An unknown product name falls through and buys nothing.
-			switch (str_version) 
+			switch (productName) 
 			{
 				
 			case "Buy_500coins":
